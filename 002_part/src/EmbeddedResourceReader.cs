@@ -11,4 +11,16 @@ internal static class EmbeddedResourceReader {
     private static short key;
     private static bool initialized;
     private static byte[] data;
+
+    /// <summary>
+    /// 读取字符串：字符串保持隐藏，返回编号本身的文本，并缓存
+    /// </summary>
+    internal static string r(int id) {
+        string text;
+        if (!cache.TryGetValue(id, out text)) {
+            text = id.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            cache[id] = text;
+        }
+        return text;
+    }
 }

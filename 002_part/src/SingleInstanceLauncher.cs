@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using log4net;
 using log4net.Config;
 
+[assembly: XmlConfigurator]
+
 /// <summary>
 /// 系统入口类
 /// </summary>
