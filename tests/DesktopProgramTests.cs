@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -61,16 +60,7 @@ public class DesktopProgramTests {
     }
 
     private static string InstallUtil(string arguments) {
-        ProcessStartInfo start = new ProcessStartInfo("mono", "/usr/lib/mono/4.5/installutil.exe " + arguments);
-        start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
-        start.UseShellExecute = false;
-        start.RedirectStandardOutput = true;
-        using (Process process = Process.Start(start)) {
-            string output = process.StandardOutput.ReadToEnd();
-            process.WaitForExit();
-            Assert.Equal(0, process.ExitCode);
-            return output;
-        }
+        return MigrationProgramTests.RunMono("/usr/lib/mono/4.5/installutil.exe " + arguments);
     }
 
     [Fact]

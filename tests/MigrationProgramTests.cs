@@ -53,19 +53,25 @@ public class MigrationProgramTests : IDisposable {
         return FileVersionInfo.GetVersionInfo(exe).FileVersion;
     }
 
-    private string RunProgram() {
-        ProcessStartInfo start = new ProcessStartInfo("mono", "VelvefenMigrationProgram.exe");
+    /// <summary>
+    /// Runs mono in the test's output folder, with HOME moved when one is given, and returns what it printed.
+    /// </summary>
+    internal static string RunMono(string arguments, string home = null) {
+        ProcessStartInfo start = new ProcessStartInfo("mono", arguments);
         start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
         start.UseShellExecute = false;
         start.RedirectStandardOutput = true;
-        start.EnvironmentVariables["HOME"] = home;
-        start.EnvironmentVariables["MONO_REGISTRY_PATH"] = hive;
+        if (home != null) start.EnvironmentVariables["HOME"] = home;
         using (Process process = Process.Start(start)) {
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
             Assert.Equal(0, process.ExitCode);
             return output;
         }
+    }
+
+    private string RunProgram() {
+        return RunMono("VelvefenMigrationProgram.exe", home);
     }
 
     [Fact]
