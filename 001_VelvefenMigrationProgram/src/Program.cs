@@ -146,7 +146,8 @@ namespace Velvefen.Migration.Program{
                                         // kept.
                                         File.Copy(sourcePath, Path.Combine(backupFolder, "user.config"), true);
                                     }
-                                    catch{
+                                    catch (System.Exception e){
+                                        Console.WriteLine(e.Message);
                                     }
                                 }
                                 else{
