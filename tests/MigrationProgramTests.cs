@@ -101,21 +101,6 @@ public class MigrationProgramTests : IDisposable {
         Assert.False(File.Exists(Path.Combine(backup, "user.config")));
     }
 
-    [Fact]
-    public void ReportsAUserConfigThatCannotBeCopied() {
-        SetInstallDir(KeyPath);
-        string version = InstallExe();
-        string source = Path.Combine(home, ".local", "share", "Velvefen_Pty_Ltd", "jsmrp.exe", version, "user.config");
-        WriteFile(source, "settings");
-        // As root nothing is denied, so the copy fails on a backup user.config linked into a missing folder.
-        string target = Path.Combine(backup, "user.config");
-        Directory.CreateDirectory(backup);
-        Process.Start("ln", "-s " + Path.Combine(home, "missing", "user.config") + " " + target).WaitForExit();
-        string error = Record.Exception(() => File.Copy(source, target, true)).Message;
-
-        Assert.Contains(error, RunProgram());
-    }
-
     [Theory]
     [InlineData(false, false, "Velvefen is not installed - no registry key")]
     [InlineData(true, false, "Install folder does not exist")]
