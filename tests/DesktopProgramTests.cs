@@ -56,7 +56,7 @@ public class DesktopProgramTests {
 
         Form box = Assert.Single(open);
         Assert.IsNotType<MainForm>(box);
-        Assert.Equal(UserMessages.ch(), box.Text);
+        Assert.Equal(UserMessages.AlreadyRunningCaption(), box.Text);
     }
 
     private static string InstallUtil(string arguments) {

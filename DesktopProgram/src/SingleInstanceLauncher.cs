@@ -34,7 +34,7 @@ internal static class SingleInstanceLauncher {
                 if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.r(-2044238453));
             } else {
                 if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.r(-2044238481));
-                MessageBox.Show(UserMessages.ci(), UserMessages.ch(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+                MessageBox.Show(UserMessages.AlreadyRunningText(), UserMessages.AlreadyRunningCaption(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
             }
         } catch (Exception ex) {
             // The exception is logged and swallowed, so the final log line still runs.
