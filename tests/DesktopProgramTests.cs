@@ -8,7 +8,7 @@ using Xunit;
 /// Starts the desktop program's own Main on an STA thread, and its installer through installutil.
 /// </summary>
 public class DesktopProgramTests {
-    private static readonly string mutexName = EmbeddedResourceReader.r(-2044238347);
+    private static readonly string mutexName = EmbeddedResourceReader.ReadString(-2044238347);
 
     /// <summary>
     /// Runs Main with a timer started first, so that it ticks inside Main's message loop,

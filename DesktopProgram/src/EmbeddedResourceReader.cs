@@ -15,7 +15,7 @@ internal static class EmbeddedResourceReader {
     /// <summary>
     /// 读取字符串：字符串保持隐藏，返回编号本身的文本，并缓存
     /// </summary>
-    internal static string r(int id) {
+    internal static string ReadString(int id) {
         string text;
         if (!cache.TryGetValue(id, out text)) {
             text = id.ToString(System.Globalization.CultureInfo.InvariantCulture);

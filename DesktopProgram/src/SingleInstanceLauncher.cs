@@ -17,23 +17,23 @@ internal static class SingleInstanceLauncher {
     /// </summary>
     [System.STAThread]
     static void Main() {
-        if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.r(-2044238357));
+        if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.ReadString(-2044238357));
         Mutex mutex = null;
         try {
             bool createNew;
             // Created already owned; createNew is true only in the first process using this name,
             // so the name must stay fixed across launches.
-            mutex = new Mutex(true, EmbeddedResourceReader.r(-2044238347), out createNew);
+            mutex = new Mutex(true, EmbeddedResourceReader.ReadString(-2044238347), out createNew);
             if (createNew) {
-                if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.r(-2044238427));
+                if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.ReadString(-2044238427));
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 // The mutex stays held until Run returns, so any launch while the form is open
                 // takes the else branch.
                 Application.Run(new MainForm());
-                if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.r(-2044238453));
+                if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.ReadString(-2044238453));
             } else {
-                if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.r(-2044238481));
+                if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.ReadString(-2044238481));
                 MessageBox.Show(UserMessages.AlreadyRunningText(), UserMessages.AlreadyRunningCaption(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
             }
         } catch (Exception ex) {
@@ -43,6 +43,6 @@ internal static class SingleInstanceLauncher {
             // Null if the Mutex constructor threw.
             if (mutex != null) mutex.Close();
         }
-        if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.r(-2044238525));
+        if (log.IsInfoEnabled) log.Info(EmbeddedResourceReader.ReadString(-2044238525));
     }
 }
