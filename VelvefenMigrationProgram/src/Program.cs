@@ -120,7 +120,7 @@ namespace Velvefen.Migration.Program{
             string userConfigPath;
             string[] ProgramFolders;
             string[] VersionFolders;
-            string destFolder;
+            string destPath;
 
             // Save user's config file
             userConfigPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), folder);
@@ -138,8 +138,8 @@ namespace Velvefen.Migration.Program{
                                 string sourcePath = Path.Combine(VersionFolder, "user.config");
                                 if (File.Exists(sourcePath)){
                                     try{
-                                        destFolder = Path.Combine(backupFolder, "user.config");
-                                        Console.WriteLine(String.Format("copying {0} to {1}", sourcePath, destFolder));
+                                        destPath = Path.Combine(backupFolder, "user.config");
+                                        Console.WriteLine(String.Format("copying {0} to {1}", sourcePath, destPath));
                                         // Both copyUserConfiguration calls write to the same
                                         // backup user.config with overwrite on. When both
                                         // locations have one, the second call's file is the one
