@@ -144,7 +144,7 @@ namespace Velvefen.Migration.Program{
                                         // backup user.config with overwrite on. When both
                                         // locations have one, the second call's file is the one
                                         // kept.
-                                        File.Copy(sourcePath, Path.Combine(backupFolder, "user.config"), true);
+                                        File.Copy(sourcePath, destPath, true);
                                     }
                                     catch (System.Exception e){
                                         Console.WriteLine(e.Message);
